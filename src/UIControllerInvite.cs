@@ -1,0 +1,18 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+using Prime31;
+
+public class UIControllerInvite : UIControllerBase
+{	
+	/// <summary>
+	/// This screen does nothing on entering or leaving.
+	/// </summary>
+	public override void OnNavigatedTo(Dictionary<string, object> args)
+	{	
+	}
+
+	public override void OnNavigatedFrom()
+	{	
+	}
+}
