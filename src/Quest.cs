@@ -79,8 +79,8 @@ public class Quest : IComparable<Quest>  {
 	}
 		
 	/// <summary>
-	/// Modifiers scale from this template's requiredObjectives, not the clone's freshly rolled
-	/// count, so rewards don't track the rolled target.
+	/// Modifiers scale from the clone's freshly rolled requiredObjectives, so rewards track the
+	/// rolled target.
 	/// </summary>
 	public Quest Clone() {
 		Quest clone = new Quest();
@@ -94,29 +94,29 @@ public class Quest : IComparable<Quest>  {
 			// Range with ints excludes the upper bound: 3..6 times 10 gives 30, 40, 50 or 60
 			// kills.
 			clone.requiredObjectives = UnityEngine.Random.Range(3, 7) * 10;
-			clone.experienceModifier = Mathf.RoundToInt(requiredObjectives * 0.75f);
+			clone.experienceModifier = Mathf.RoundToInt(clone.requiredObjectives * 0.75f);
 			clone.coinModifier = clone.requiredObjectives;
 			clone.spriteName = "Skull";
 			break;
 		case QuestType.Survive:
 			// 9..15 times 10 gives 90 to 150 seconds.
 			clone.requiredObjectives = UnityEngine.Random.Range(9, 16) * 10;
-			clone.experienceModifier = Mathf.RoundToInt(requiredObjectives * 0.25f);
-			clone.coinModifier = Mathf.RoundToInt(requiredObjectives * 0.3333f);
+			clone.experienceModifier = Mathf.RoundToInt(clone.requiredObjectives * 0.25f);
+			clone.coinModifier = Mathf.RoundToInt(clone.requiredObjectives * 0.3333f);
 			clone.spriteName = "Hourglass";
 			break;
 		case QuestType.CollectMinerals:
 			// 3..5 times 4 gives 12, 16 or 20 minerals.
 			clone.requiredObjectives = UnityEngine.Random.Range(3, 6) * 4;
-			clone.experienceModifier = Mathf.RoundToInt(requiredObjectives * 1.5f);
-			clone.coinModifier = Mathf.RoundToInt(requiredObjectives * 2);
+			clone.experienceModifier = Mathf.RoundToInt(clone.requiredObjectives * 1.5f);
+			clone.coinModifier = Mathf.RoundToInt(clone.requiredObjectives * 2);
 			clone.spriteName = "Mineral";
 			break;
 		case QuestType.CollectCoins:
 			// 2..4 times 5 gives 10, 15 or 20 coins.
 			clone.requiredObjectives = UnityEngine.Random.Range(2, 5) * 5;
-			clone.experienceModifier = Mathf.RoundToInt(requiredObjectives * 1.5f);
-			clone.coinModifier = Mathf.RoundToInt(requiredObjectives * 2);
+			clone.experienceModifier = Mathf.RoundToInt(clone.requiredObjectives * 1.5f);
+			clone.coinModifier = Mathf.RoundToInt(clone.requiredObjectives * 2);
 			clone.spriteName = string.Empty;
 			break;
 		case QuestType.DestroyCrystals:

@@ -274,14 +274,14 @@ public class UIControllerEquipement : UIControllerBase, IPurchaseCallback
     
     bool HasPrevEquipment()
     {
-        // This relies on EquipmentLevel being consecutive from 0 up to Mithril, since Prev and
+        // This relies on EquipmentLevel being consecutive from 0 up to Silver, since Prev and
         // Next step by one.
         return equipment.level > 0;
     }
     
     bool HasNextEquipment()
     {
-        return equipment.level < EquipmentLevel.Mithril;
+        return equipment.level < EquipmentLevel.Silver;
     }
 
     private void PrevEquipment()

@@ -51,7 +51,7 @@ public class UIControllerGameModes : UIControllerBase
 
     public void OnQuestsSelected()
     {
-        GameManager.gameMode = GameMode.Quests;
+        GameManager.gameMode = GameMode.Endless;
         uiControllerNavigation.GoToLevels();
     }
     

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Prime31;
 using UnityEngine;
 using Application = UnityEngine.Application;
 
@@ -32,6 +31,7 @@ public class UIControllerMenu : UIControllerBase
     
     public void OnFriendInvite()
     {
+        uiControllerNavigation.ShowInviteDialog();
     }
     
     public void OnFacebookLike()

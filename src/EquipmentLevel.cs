@@ -1,0 +1,8 @@
+public enum EquipmentLevel
+{
+    Wooden,
+    Reinforced,
+    Iron,
+    Steel,
+    Silver
+}

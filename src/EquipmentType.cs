@@ -1,0 +1,12 @@
+public enum EquipmentType
+{
+    Sword,
+    Axe,
+    Buckler,
+    Club,
+    DoubleAxe,
+    SquareShield,
+    Hammer,
+    MaceAxe,
+    KiteShield
+}

@@ -1,0 +1,6 @@
+public enum GameDifficulty
+{
+    Easy = 1,
+    Normal,
+    Hard
+}

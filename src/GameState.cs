@@ -1,0 +1,10 @@
+public enum GameState
+{
+    None,
+    Playing,
+    Paused,
+    Completed,
+    Failed,
+    Cutscene,
+    GameOver
+}

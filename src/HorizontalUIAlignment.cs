@@ -1,0 +1,6 @@
+public enum HorizontalUIAlignment
+{
+    Left,
+    Center,
+    Right
+}

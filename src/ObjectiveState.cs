@@ -1,0 +1,7 @@
+public enum ObjectiveState
+{
+    Ready,
+    Activating,
+    Active,
+    Completed
+}

@@ -1,0 +1,9 @@
+public enum ObjectiveType
+{
+    Area,
+    Collect,
+    Group,
+    Input,
+    Time,
+    Trigger
+}

@@ -1,0 +1,6 @@
+public enum ParticleQuality
+{
+    Low,
+    Medium,
+    High
+}

@@ -1,0 +1,6 @@
+public enum PurchaseOption
+{
+    CoinsOnly,
+    DiamondsOnly,
+    Mixed
+}

@@ -1,0 +1,5 @@
+public enum QuestPriority
+{
+    Primary,
+    Secondary
+}

@@ -1,0 +1,12 @@
+public enum QuestType
+{
+    KillZombies,
+    Survive,
+    CollectMinerals,
+    CollectCoins,
+    DestroyCrystals,
+    Capture,
+    Find,
+    Consumable,
+    Hero
+}

@@ -1,0 +1,6 @@
+public enum SkillBonusType
+{
+    Percentage,
+    Radius,
+    Time
+}

@@ -1,0 +1,9 @@
+public enum TerrainType
+{
+    Concrete,
+    Grass,
+    Gravel,
+    Snow,
+    Wood,
+    Water
+}

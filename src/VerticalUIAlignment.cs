@@ -1,0 +1,6 @@
+public enum VerticalUIAlignment
+{
+    Top,
+    Center,
+    Bottom
+}
