@@ -159,6 +159,10 @@ public static class MenuScene
                 u.skillName = Text(go.transform, "skillName");
             });
         }).ToArray();
+        foreach (string color in System.Enum.GetNames(typeof(KnightColor)))
+        {
+            Button(knightWindow.transform, "button" + color, knightCustomizer, "On" + color + "Choosen");
+        }
         nav.windowKnight = knightWindow.transform;
 
         UIControllerSkill skill = Window<UIControllerSkill>(ui, "windowSkill", true);

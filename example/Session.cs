@@ -53,9 +53,13 @@ public class Session
             case "toggle": Find(p[1]).GetComponent<tk2dUIToggleControl>().Toggle(); break;
             case "pick": Find(p[1]).GetComponent<tk2dUIDropDownMenu>().Pick((int)Number(p[2])); break;
             case "press":
+                // A key, a button, or axes pressed together: press Horizontal 0.7 Vertical -0.7
                 if (Enum.TryParse(p[1], out KeyCode key)) Input.PressKey(key);
-                else Input.PressButton(p[1]);
-                if (p.Length > 2) Input.SetAxis(p[1], Number(p[2]), false);
+                for (int i = 1; i < p.Length; i += 2)
+                {
+                    Input.PressButton(p[i]);
+                    if (i + 1 < p.Length) Input.SetAxis(p[i], Number(p[i + 1]), false);
+                }
                 break;
             case "hold": Input.SetAxis(p[1], Number(p[2]), true); break;
             case "release": Input.SetAxis(p[1], 0f, false); break;

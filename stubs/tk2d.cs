@@ -81,9 +81,10 @@ public class tk2dUIItem : MonoBehaviour
 
     public event Action OnClick;
 
-    // A click raises OnClick and sends the click message to the target.
+    // A click raises OnClick and sends the click message to the target; a disabled button takes none.
     public void SimulateClick()
     {
+        if (!enabled) return;
         if (OnClick != null) OnClick();
         if (sendMessageTarget != null && SendMessageOnClickMethodName.Length > 0)
             sendMessageTarget.SendMessage(SendMessageOnClickMethodName, SendMessageOptions.DontRequireReceiver);
