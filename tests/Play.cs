@@ -15,8 +15,15 @@ public sealed class Play : IDisposable
     public readonly string PrefsPath = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N") + ".prefs");
     public Session Session;
 
-    public Play(int seed = 1)
+    /// <summary>Starts the game; save, when given, writes saved progress first, as an earlier run would.</summary>
+    public Play(int seed = 1, Action save = null)
     {
+        if (save != null)
+        {
+            PlayerPrefs.FilePath = PrefsPath;
+            save();
+            PlayerPrefs.Save();
+        }
         Session = new Session(PrefsPath, seed);
     }
 
@@ -41,11 +48,6 @@ public sealed class Play : IDisposable
     public string Text(string path) { return Find<tk2dTextMesh>(path).text; }
 
     public bool Shows(string path)
-    {
-        return Engine.SceneObjects().Any(g => g.activeInHierarchy && g.name == path.Split('/').Last()) && TryFind(path);
-    }
-
-    private bool TryFind(string path)
     {
         try { Session.Find(path); return true; }
         catch (ArgumentException) { return false; }

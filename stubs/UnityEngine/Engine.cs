@@ -47,9 +47,7 @@ namespace UnityEngine
         /// <summary>Drops the loaded scene and builds the named one, as the engine loads a level.</summary>
         public static void LoadScene(string sceneName)
         {
-            pendingScene = null;
-            foreach (GameObject go in objects.Where(g => g.transform.parent == null).ToList()) DestroyGameObject(go);
-            objects.Clear();
+            Unload();
             coroutines.Clear();
             touching.Clear();
             Log("scene " + sceneName);
@@ -63,10 +61,19 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Forgets the scenes, objects and state of an earlier run.</summary>
+        private static void Unload()
+        {
+            pendingScene = null;
+            // Every script hears OnDisable while the rest of the scene still stands.
+            foreach (GameObject go in objects.Where(g => !g.destroyed && g.activeInHierarchy).ToList()) Deactivated(go);
+            foreach (GameObject go in objects.Where(g => g.transform.parent == null).ToList()) DestroyGameObject(go);
+            objects.Clear();
+        }
+
+        /// <summary>Unloads the scene and forgets the scenes and state of an earlier run.</summary>
         public static void Reset()
         {
-            objects.Clear();
+            Unload();
             scenes.Clear();
             resources.Clear();
             coroutines.Clear();
@@ -90,14 +97,7 @@ namespace UnityEngine
             Time.time += Time.deltaTime;
 
             List<Component> live = LiveComponents();
-            foreach (Behaviour b in live.OfType<MonoBehaviour>())
-            {
-                if (!b.started && IsLive(b))
-                {
-                    b.started = true;
-                    Invoke(b, "Start", null);
-                }
-            }
+            foreach (MonoBehaviour b in live.OfType<MonoBehaviour>()) EnsureStarted(b);
             foreach (Component c in live)
             {
                 if (!IsLive(c)) continue;
@@ -119,11 +119,23 @@ namespace UnityEngine
             guiLabels.Clear();
             foreach (Component c in LiveComponents())
             {
-                if (c is MonoBehaviour && IsLive(c)) Invoke(c, "OnGUI", null);
+                if (c is MonoBehaviour b && EnsureStarted(b)) Invoke(c, "OnGUI", null);
             }
 
             Input.EndFrame();
             if (pendingScene != null) LoadScene(pendingScene);
+        }
+
+        // Start comes before a script's first Update or OnGUI; false when the script is not live.
+        private static bool EnsureStarted(MonoBehaviour b)
+        {
+            if (!IsLive(b)) return false;
+            if (!b.started)
+            {
+                b.started = true;
+                Invoke(b, "Start", null);
+            }
+            return IsLive(b);
         }
 
         private static List<Component> LiveComponents()
