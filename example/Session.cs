@@ -61,8 +61,8 @@ public class Session
                     if (i + 1 < p.Length) Input.SetAxis(p[i], Number(p[i + 1]), false);
                 }
                 break;
-            case "hold": Input.SetAxis(p[1], Number(p[2]), true); break;
-            case "release": Input.SetAxis(p[1], 0f, false); break;
+            case "hold": Input.SetAxis(p[1], Number(p[2]), true); return;
+            case "release": Input.SetAxis(p[1], 0f, false); return;
             case "tap": Tap(new Vector2(Number(p[1]), Number(p[2]))); break;
             case "drag": Drag(new Vector2(Number(p[1]), Number(p[2])), new Vector2(Number(p[3]), Number(p[4])), p.Length > 5 ? Number(p[5]) : 0.5f); break;
             case "wait": Wait(Number(p[1])); return;

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -56,5 +57,69 @@ public sealed class Play : IDisposable
     public void Dispose()
     {
         if (File.Exists(PrefsPath)) File.Delete(PrefsPath);
+    }
+}
+
+/// <summary>What a player does in a level: walk somewhere, turn to something, fight what comes.</summary>
+public static class Fighting
+{
+    public static KnightController Knight { get { return GameObject.FindGameObjectWithTag("Player").GetComponent<KnightController>(); } }
+
+    public static Enemy NearestEnemy()
+    {
+        return GameObject.FindGameObjectsWithTag("Enemy").Select(g => g.GetComponent<Enemy>()).Where(e => e.IsAlive())
+            .OrderBy(e => (e.transform.position - Knight.transform.position).magnitude).FirstOrDefault();
+    }
+
+    public static float Distance(Component c) { return Flat(c.transform.position - Knight.transform.position).magnitude; }
+
+    private static Vector3 Flat(Vector3 v) { return new Vector3(v.x, 0, v.z); }
+
+    private static string Axes(Vector3 direction)
+    {
+        Vector3 d = Flat(direction).normalized;
+        return string.Format(System.Globalization.CultureInfo.InvariantCulture, "Horizontal {0:0.###} Vertical {1:0.###}", d.x, d.z);
+    }
+
+    public static void WalkTo(this Play play, Vector3 target, float within)
+    {
+        for (int i = 0; i < 300 && Flat(target - Knight.transform.position).magnitude > within; i++)
+        {
+            string[] axes = Axes(target - Knight.transform.position).Split(' ');
+            play.Do("hold " + axes[0] + " " + axes[1], "hold " + axes[2] + " " + axes[3], "wait 0.05");
+        }
+        play.Do("release Horizontal", "release Vertical");
+    }
+
+    /// <summary>Turns to the target with a tap of the keys, then swings at it.</summary>
+    public static void Strike(this Play play, Component target)
+    {
+        play.Do("press " + Axes(target.transform.position - Knight.transform.position), "press Skill1");
+    }
+
+    /// <summary>Fights the zombies that come near until the condition holds, or the time is up.</summary>
+    public static bool FightUntil(this Play play, Func<bool> done, float seconds)
+    {
+        for (float t = 0; t < seconds && !done(); t += 0.6f)
+        {
+            Enemy enemy = NearestEnemy();
+            if (enemy != null && Distance(enemy) < 1.8f) play.Strike(enemy);
+            else play.Do("wait 0.6");
+        }
+        return done();
+    }
+}
+
+public static class Destroying
+{
+    public static bool FightUntilDestroyed(this Play play, DestroyableItem item, float seconds)
+    {
+        for (float t = 0; t < seconds && !item.IsDestroyed(); t += 1.2f)
+        {
+            Enemy enemy = Fighting.NearestEnemy();
+            if (enemy != null && Fighting.Distance(enemy) < 1.5f) play.Strike(enemy);
+            play.Strike(item);
+        }
+        return item.IsDestroyed();
     }
 }
