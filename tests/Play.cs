@@ -81,9 +81,9 @@ public static class Fighting
         return string.Format(System.Globalization.CultureInfo.InvariantCulture, "Horizontal {0:0.###} Vertical {1:0.###}", d.x, d.z);
     }
 
-    public static void WalkTo(this Play play, Vector3 target, float within)
+    public static void WalkTo(this Play play, Vector3 target, float within, Func<bool> until = null)
     {
-        for (int i = 0; i < 300 && Flat(target - Knight.transform.position).magnitude > within; i++)
+        for (int i = 0; i < 300 && Flat(target - Knight.transform.position).magnitude > within && (until == null || !until()); i++)
         {
             string[] axes = Axes(target - Knight.transform.position).Split(' ');
             play.Do("hold " + axes[0] + " " + axes[1], "hold " + axes[2] + " " + axes[3], "wait 0.05");
