@@ -1,25 +1,15 @@
-using System;
 using UnityEngine;
 using Xunit;
 
 /// <summary>Job 16: a chapter from Play on the chapters window, its objectives in order.</summary>
 public class ChapterJobTests
 {
-    private static readonly Action Armed = () =>
-    {
-        PlayerPrefs.SetString("PurchasedEquipment", "SwordWooden;BucklerWooden;MaceAxeSilver;KiteShieldSilver;");
-        PlayerPrefs.SetInt("WeaponType", (int)EquipmentType.MaceAxe);
-        PlayerPrefs.SetInt("WeaponLevel", (int)EquipmentLevel.Silver);
-        PlayerPrefs.SetInt("ShieldType", (int)EquipmentType.KiteShield);
-        PlayerPrefs.SetInt("ShieldLevel", (int)EquipmentLevel.Silver);
-    };
-
     private static string Objective(Play play) { return play.Text("objectiveText"); }
 
     [Fact]
     public void TheObjectivesRunInOrderAndTheLastCompletesTheChapter()
     {
-        using (Play play = new Play(1, Armed))
+        using (Play play = new Play(1, Play.Armed))
         {
             play.Do("click buttonPlay", "pick dropDownMenuDifficulty 0", "click buttonChapters", "click windowChapters/buttonInteract");
             Assert.Equal("Chapter00Tutorial", Engine.SceneName);

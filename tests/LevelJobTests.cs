@@ -6,14 +6,10 @@ using Xunit;
 /// <summary>Jobs 14 and 15: a quest level from Play on the levels window.</summary>
 public class LevelJobTests
 {
-    /// <summary>A saved game whose knight owns and wears the best weapon and shield.</summary>
+    /// <summary>The best weapon and shield, and a few diamonds.</summary>
     private static readonly Action Armed = () =>
     {
-        PlayerPrefs.SetString("PurchasedEquipment", "SwordWooden;BucklerWooden;MaceAxeSilver;KiteShieldSilver;");
-        PlayerPrefs.SetInt("WeaponType", (int)EquipmentType.MaceAxe);
-        PlayerPrefs.SetInt("WeaponLevel", (int)EquipmentLevel.Silver);
-        PlayerPrefs.SetInt("ShieldType", (int)EquipmentType.KiteShield);
-        PlayerPrefs.SetInt("ShieldLevel", (int)EquipmentLevel.Silver);
+        Play.Armed();
         PlayerPrefs.SetInt("Diamonds", 5);
     };
 

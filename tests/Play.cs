@@ -16,6 +16,16 @@ public sealed class Play : IDisposable
     public readonly string PrefsPath = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N") + ".prefs");
     public Session Session;
 
+    /// <summary>A saved game whose knight owns and wears the best weapon and shield.</summary>
+    public static readonly Action Armed = () =>
+    {
+        PlayerPrefs.SetString("PurchasedEquipment", "SwordWooden;BucklerWooden;MaceAxeSilver;KiteShieldSilver;");
+        PlayerPrefs.SetInt("WeaponType", (int)EquipmentType.MaceAxe);
+        PlayerPrefs.SetInt("WeaponLevel", (int)EquipmentLevel.Silver);
+        PlayerPrefs.SetInt("ShieldType", (int)EquipmentType.KiteShield);
+        PlayerPrefs.SetInt("ShieldLevel", (int)EquipmentLevel.Silver);
+    };
+
     /// <summary>Starts the game; save, when given, writes saved progress first, as an earlier run would.</summary>
     public Play(int seed = 1, Action save = null)
     {
