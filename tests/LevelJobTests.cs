@@ -38,6 +38,19 @@ public class LevelJobTests
             Assert.True(GameManager.currentKillStreak > 0);
             Assert.Equal(GameManager.currentKillStreak.ToString(), play.Text("killStreakText"));
 
+            // A coin dropped and a mineral for its quest are collected by walking over them.
+            Assert.True(play.FightUntil(() => GameManager.coins > 100 || GameObject.FindGameObjectWithTag("Coin") != null, 60));
+            GameObject coin = GameObject.FindGameObjectWithTag("Coin");
+            if (coin != null)
+            {
+                play.WalkTo(coin.transform.position, 0.2f);
+            }
+            Assert.Equal(100 + GameManager.level, GameManager.coins);
+            Quest minerals = GameManager.GetQuestForType(QuestType.CollectMinerals);
+            int collected = minerals.completedObjectives;
+            play.WalkTo(GameObject.FindGameObjectWithTag("Mineral").transform.position, 0.2f);
+            Assert.True(minerals.completedObjectives > collected);
+
             // Reflect, leap and whirlwind, each then on its cooldown.
             play.Do("wait 4", "press Skill2");
             Assert.True(play.Logged("sound Defend"));
