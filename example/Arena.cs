@@ -189,7 +189,7 @@ public class Arena
             });
             Add<Animator>(g);
             Add<CapsuleCollider>(g, c => c.center = new Vector3(0, 1, 0));
-            Add<Rigidbody>(g, r => r.isKinematic = true);
+            Add<Rigidbody>(g);
             Add<Enemy>(g, e =>
             {
                 e.audioClipAttack = Clip("ZombieAttack");

@@ -7,7 +7,7 @@ using UnityEngine;
 
 public class iTween : MonoBehaviour
 {
-    public enum EaseType { linear, easeOutQuad, easeInExpo, easeOutExpo }
+    public enum EaseType { easeOutQuad, easeInExpo, easeOutExpo }
 
     private enum Kind { Move, Scale, Rotate, PunchScale, PunchPosition }
 

@@ -37,7 +37,7 @@ public class tk2dCamera : MonoBehaviour
 
 public class tk2dCameraResolutionOverride
 {
-    public enum FitMode { Constant, Center }
+    public enum FitMode { Center }
 
     public string name;
     public int width;

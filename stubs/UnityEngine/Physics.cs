@@ -70,7 +70,6 @@ namespace UnityEngine
 
     public class Rigidbody : Component
     {
-        public bool isKinematic;
     }
 
     public struct Ray

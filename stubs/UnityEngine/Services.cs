@@ -27,7 +27,7 @@ namespace UnityEngine
         public TouchPhase phase;
     }
 
-    public enum KeyCode { None = 0, Escape = 27, Space = 32 }
+    public enum KeyCode { None = 0, Escape = 27 }
 
     // What is pressed is set by the host: a press lasts one frame, a hold until it is let go.
     public static class Input
@@ -89,7 +89,7 @@ namespace UnityEngine
         public static int height { get; set; } = 720;
     }
 
-    public enum RuntimePlatform { WindowsEditor = 7, Android = 11 }
+    public enum RuntimePlatform { Android = 11 }
 
     public static class Application
     {
@@ -163,7 +163,7 @@ namespace UnityEngine
         public static void Log(object message) { Engine.Log("debug " + message); }
     }
 
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight }
+    public enum TextAnchor { MiddleLeft }
 
     public class GUIStyle
     {
@@ -229,9 +229,7 @@ namespace UnityEngine
 
         public void SetTrigger(string name) { parameters[name] = true; }
         public void SetBool(string name, bool value) { parameters[name] = value; }
-        public bool GetBool(string name) { return parameters.TryGetValue(name, out object v) && (bool)v; }
         public void SetFloat(string name, float value) { parameters[name] = value; }
-        public float GetFloat(string name) { return parameters.TryGetValue(name, out object v) ? (float)v : 0f; }
         public void Play(int stateNameHash, int layer) { states[layer] = stateNameHash; }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer)
@@ -247,8 +245,6 @@ namespace UnityEngine
         private readonly Dictionary<string, (float length, string function, string parameter)> clips = new Dictionary<string, (float, string, string)>();
         private string playing;
         private float endTime;
-
-        public bool isPlaying { get { return playing != null; } }
 
         public void AddClip(string clipName, float length, string endFunction, string endParameter)
         {
