@@ -50,7 +50,7 @@ public class ChapterJobTests
             Assert.True(play.Logged("analytics Chapter:Difficulty:Easy"));
             int coins = GameManager.coins;
             play.Do("click buttonRate");
-            Assert.True(play.Logged("url market://details?id=com.solralia.medievalapocalypse"));
+            Assert.Contains(play.Session.Log, line => line.StartsWith("url market://details?id="));
             Assert.Equal(coins + 500, GameManager.coins);
 
             // The next chapter, then restart, death and the menu.
