@@ -24,7 +24,7 @@ namespace UnityEngine
         public static bool Loading { get; private set; }
         public static string SceneName { get; private set; }
         public static bool QuitRequested { get; internal set; }
-        public static int FrameCount { get; private set; }
+        private static int frameCount;
         public static event Action<string> Logged;
         internal static readonly List<string> guiLabels = new List<string>();
 
@@ -81,7 +81,7 @@ namespace UnityEngine
             pendingScene = null;
             SceneName = null;
             QuitRequested = false;
-            FrameCount = 0;
+            frameCount = 0;
             Time.time = 0f;
             Time.deltaTime = 0f;
             Time.timeScale = 1f;
@@ -92,7 +92,7 @@ namespace UnityEngine
         /// <summary>One frame: Start, Update, coroutines, triggers, OnGUI, then a requested load.</summary>
         public static void Step(float seconds)
         {
-            FrameCount++;
+            frameCount++;
             Time.deltaTime = seconds * Time.timeScale;
             Time.time += Time.deltaTime;
 
@@ -108,8 +108,7 @@ namespace UnityEngine
             foreach (Coroutine co in coroutines.ToList())
             {
                 if (co.done) continue;
-                if (co.waitFor != null && !co.waitFor.done) continue;
-                if (FrameCount < co.resumeFrame || Time.time < co.waitUntil) continue;
+                if (frameCount < co.resumeFrame || Time.time < co.waitUntil) continue;
                 Advance(co);
             }
             coroutines.RemoveAll(co => co.done);
@@ -224,8 +223,7 @@ namespace UnityEngine
         {
             string typeName = routine.GetType().Name;
             int open = typeName.IndexOf('<'), close = typeName.IndexOf('>');
-            Coroutine co = new Coroutine { owner = owner, methodName = open >= 0 && close > open ? typeName.Substring(open + 1, close - open - 1) : typeName };
-            co.stack.Push(routine);
+            Coroutine co = new Coroutine { owner = owner, routine = routine, methodName = open >= 0 && close > open ? typeName.Substring(open + 1, close - open - 1) : typeName };
             coroutines.Add(co);
             Advance(co);
             return co;
@@ -239,26 +237,19 @@ namespace UnityEngine
             }
         }
 
+        // Runs the routine to its next yield: null or a number waits a frame, WaitForSeconds its time.
         private static void Advance(Coroutine co)
         {
-            co.waitFor = null;
             co.waitUntil = 0f;
-            co.resumeFrame = FrameCount + 1;
-            while (co.stack.Count > 0)
+            co.resumeFrame = frameCount + 1;
+            if (!co.routine.MoveNext())
             {
-                IEnumerator top = co.stack.Peek();
-                if (!top.MoveNext())
-                {
-                    co.stack.Pop();
-                    continue;
-                }
-                object yielded = top.Current;
-                if (yielded is IEnumerator nested) { co.stack.Push(nested); continue; }
-                if (yielded is WaitForSeconds wait) co.waitUntil = Time.time + wait.seconds;
-                else if (yielded is Coroutine other) co.waitFor = other;
-                return;
+                co.done = true;
             }
-            co.done = true;
+            else if (co.routine.Current is WaitForSeconds wait)
+            {
+                co.waitUntil = Time.time + wait.seconds;
+            }
         }
 
         // Trigger enter and exit between every trigger and every collider that moves.
