@@ -72,6 +72,9 @@ public static class ChapterScene
             p.healthBar = Bar(pt, "healthBar");
             p.healthText = Text(pt, "healthText");
             p.objectiveText = Text(pt, "objectiveText");
+            p.killStreak = Obj("killStreak", pt);
+            p.killStreakText = Text(p.killStreak.transform, "killStreakText");
+            p.killStreak.SetActive(false);
             p.knightController = a.knight;
             p.objectiveManager = manager;
         });

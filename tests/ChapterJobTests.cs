@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -48,6 +49,10 @@ public class ChapterJobTests
             Assert.Equal(1, GameManager.diamonds);
             Assert.Equal(1, GameManager.chapterStars["Chapter00Tutorial"]);
             Assert.True(play.Logged("analytics Chapter:Difficulty:Easy"));
+            // Kill streaks closed by the playing window are paid: experience from them and the kills.
+            int streakKills = GameManager.killStreaks.Sum(), kills = play.Session.Log.Count(line => line == "sound ZombieDie");
+            Assert.True(streakKills > 0 && play.Logged("analytics Gameplay:QuestCompleted:KilledEnemies " + streakKills));
+            Assert.Equal(100 + kills * GameConfig.EnemyExperienceReward + streakKills * GameConfig.KillStreakExperienceReward + "xp", play.Text("gainedExperienceLabel"));
             int coins = GameManager.coins;
             play.Do("click buttonRate");
             Assert.Contains(play.Session.Log, line => line.StartsWith("url market://details?id="));
@@ -62,7 +67,13 @@ public class ChapterJobTests
             Fighting.Knight.currentHealth = 0;
             play.Do("wait 0.1");
             Assert.True(play.Shows("windowFailed"));
-            play.Do("click windowFailed/buttonMenu", "click messageDialogMenu/buttonYes");
+            // Restarted from the failed window, the chapter plays again.
+            play.Do("click windowFailed/buttonRestart", "click messageDialogRestart/buttonYes", "click buttonSkill1", "wait 0.1");
+            Assert.Equal("Reach the gate", Objective(play));
+            play.Do("click buttonPause");
+            Assert.True(play.Shows("windowPaused"));
+            Fighting.Knight.currentHealth = 0;
+            play.Do("click windowPaused/buttonResume", "wait 0.1", "click windowFailed/buttonMenu", "click messageDialogMenu/buttonYes");
             Assert.Equal("Menu", Engine.SceneName);
 
             play.Restart();

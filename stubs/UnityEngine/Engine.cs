@@ -89,9 +89,11 @@ namespace UnityEngine
             Logged = null;
         }
 
-        /// <summary>One frame: Start, Update, coroutines, triggers, OnGUI, then a requested load.</summary>
+        /// <summary>One frame: Start, Update, coroutines, triggers, OnGUI, then a requested load. A load
+        /// asked for between frames (by a click) happens first, so no script of the old scene runs again.</summary>
         public static void Step(float seconds)
         {
+            if (pendingScene != null) LoadScene(pendingScene);
             frameCount++;
             Time.deltaTime = seconds * Time.timeScale;
             Time.time += Time.deltaTime;
