@@ -50,6 +50,8 @@ public class Arena
             k.audioClipsFootstepWood = Clips("StepWood");
             k.audioClipsFootstepWater = Clips("StepWater");
         });
+        // A footstep event each step of the walk cycle.
+        knight.GetComponent<Animator>().AddClipEvent("Speed", 0.35f, "FootDown");
         Skill[] skills = Prefabs.Skills(knight.transform);
         a.knight.attackSkill = skills[0];
         a.knight.reflectSkill = skills[1];
@@ -93,8 +95,11 @@ public class Arena
         Add<UIControllerQuestCompleted>(a.windowCompleted, q =>
         {
             q.star1Sprite = Sprite(ct, "star1Sprite");
+            q.star1Sprite.SetSprite("StarEmpty");
             q.star2Sprite = Sprite(ct, "star2Sprite");
+            q.star2Sprite.SetSprite("StarEmpty");
             q.star3Sprite = Sprite(ct, "star3Sprite");
+            q.star3Sprite.SetSprite("StarEmpty");
             q.receivedDiamondsLabel = Text(ct, "receivedDiamondsLabel");
             q.receivedCoinsLabel = Text(ct, "receivedCoinsLabel");
             q.gainedExperienceLabel = Text(ct, "gainedExperienceLabel");
@@ -137,6 +142,11 @@ public class Arena
         Add<SpawnManager>(Obj("spawnManager"), s =>
         {
             s.knightController = knight;
+            // Pools hold what the game asks for: the largest minerals quest (20, alternating kinds)
+            // and maxActiveZombies of whichever zombie each spawn picks.
+            s.mineral1Count = 10;
+            s.mineral2Count = 10;
+            s.zombieCount = s.maxActiveZombies;
             s.zombiePrefabs = new[] { Zombie("zombieWalker", enemies, 1.5f), Zombie("zombieRunner", enemies, 2.5f) };
             s.coinPrefab = Prefab("coin", g =>
             {

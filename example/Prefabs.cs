@@ -36,7 +36,7 @@ public static class Prefabs
     private static void EquipmentPiece(GameObject go, EquipmentType type, EquipmentLevel level)
     {
         int l = (int)level;
-        int requirement = 1 + Array.IndexOf(GameConfig.UnlockableEquipmentIds, go.name);
+        int requirement = Math.Max(1, 1 + Array.IndexOf(GameConfig.UnlockableEquipmentIds, go.name));
         Equipment piece;
         int w = Array.IndexOf(Weapons, type);
         if (w >= 0)

@@ -14,22 +14,10 @@ public class UIControllerQuestCompleted : MonoBehaviour
 
     public void UpdateUI(int questsCompleted)
     {
-        // Counts outside 1 to 3 change nothing. Stars are never set back to empty here.
-        if (questsCompleted == 1)
-        {
-            star1Sprite.SetSprite("StarFull");
-        }
-        else if (questsCompleted == 2)
-        {
-            star1Sprite.SetSprite("StarFull");
-            star2Sprite.SetSprite("StarFull");
-        }
-        else if (questsCompleted == 3)
-        {
-            star1Sprite.SetSprite("StarFull");
-            star2Sprite.SetSprite("StarFull");
-            star3Sprite.SetSprite("StarFull");
-        }
+        // Each star is full or empty by the count, as the window is shown again after a restart.
+        star1Sprite.SetSprite(questsCompleted >= 1 ? "StarFull" : "StarEmpty");
+        star2Sprite.SetSprite(questsCompleted >= 2 ? "StarFull" : "StarEmpty");
+        star3Sprite.SetSprite(questsCompleted >= 3 ? "StarFull" : "StarEmpty");
 
         // Gains are differences from the snapshots, e.g. 250 coins now minus 100 before gives 150.
         var diamonds = GameManager.diamonds - GameManager.prevDiamonds;

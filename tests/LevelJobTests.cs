@@ -74,6 +74,7 @@ public class LevelJobTests
             Assert.True(play.Logged("sound TrapActivator"));
             play.WalkTo(new Vector3(-10, 0, -4), 0.3f);
             Assert.Equal(TerrainType.Water, knight.currentTerrain);
+            Assert.True(play.Logged("sound StepGravel") && play.Logged("sound StepWater"));
             play.WalkTo(new Vector3(-4, 0, -4), 0.3f);
             Assert.Equal(TerrainType.Gravel, knight.currentTerrain);
             play.WalkTo(new Vector3(0, 0, -10), 0.3f);
@@ -95,6 +96,7 @@ public class LevelJobTests
             Assert.Equal("0/3 crystals destroyed", play.Text("windowPaused/questTextPrimary"));
             play.Do("click buttonResume");
 
+            GameManager.secondaryQuest1.AddObjective(GameManager.secondaryQuest1.requiredObjectives);
             int coins = GameManager.coins;
             foreach (Crystal crystal in GameObject.FindGameObjectsWithTag("Crystal").Select(g => g.GetComponent<Crystal>()).ToList())
             {
@@ -103,8 +105,8 @@ public class LevelJobTests
             }
             play.Do("wait 1");
             Assert.True(play.Shows("windowCompleted"));
-            Assert.Equal("StarFull", play.Find<tk2dSprite>("star1Sprite").spriteName);
-            Assert.Equal(1, GameManager.completedQuests);
+            Assert.Equal("StarFull", play.Find<tk2dSprite>("star2Sprite").spriteName);
+            Assert.Equal(2, GameManager.completedQuests);
             Assert.Equal((GameManager.coins - coins).ToString(), play.Text("receivedCoinsLabel"));
             Assert.True(GameManager.coins - coins >= GameManager.primaryQuest.coinReward);
 
@@ -120,7 +122,8 @@ public class LevelJobTests
             GameManager.primaryQuest.AddObjective(GameManager.primaryQuest.requiredObjectives);
             play.Do("wait 1", "click buttonNoThanks");
             Assert.Equal(0, GameManager.showRatingDialog);
-            Assert.Equal(2, GameManager.completedQuests);
+            Assert.Equal(3, GameManager.completedQuests);
+            Assert.Equal("StarEmpty", play.Find<tk2dSprite>("star2Sprite").spriteName);
 
             // Restart and menu ask first.
             play.Do("click windowCompleted/buttonMenu", "click messageDialogMenu/buttonNo");
@@ -139,7 +142,7 @@ public class LevelJobTests
             Assert.Equal("Menu", Engine.SceneName);
 
             play.Restart();
-            Assert.Equal(2, GameManager.completedQuests);
+            Assert.Equal(3, GameManager.completedQuests);
         }
     }
 }

@@ -236,6 +236,31 @@ namespace UnityEngine
         {
             return new AnimatorStateInfo { nameHash = states.TryGetValue(layer, out int s) ? s : 0 };
         }
+
+        // A clip event the scene gives: while the float parameter is above zero the clip plays, and
+        // its event's message goes to the object once each clip length, as a walk cycle's footsteps.
+        private readonly List<(string parameter, float length, string function)> clipEvents = new List<(string, float, string)>();
+        private readonly Dictionary<string, float> clipTimes = new Dictionary<string, float>();
+
+        public void AddClipEvent(string floatParameter, float clipLength, string function)
+        {
+            clipEvents.Add((floatParameter, clipLength, function));
+        }
+
+        internal override void EngineUpdate()
+        {
+            foreach (var clip in clipEvents)
+            {
+                bool playing = parameters.TryGetValue(clip.parameter, out object value) && (float)value > 0f;
+                float time = playing && clipTimes.TryGetValue(clip.function, out float t) ? t + Time.deltaTime * speed : 0f;
+                if (time >= clip.length)
+                {
+                    time -= clip.length;
+                    gameObject.SendMessage(clip.function);
+                }
+                clipTimes[clip.function] = time;
+            }
+        }
     }
 
     // Legacy animation: each clip the scene adds has a length and an end event, which is sent to
