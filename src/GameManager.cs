@@ -59,6 +59,9 @@ public static class GameManager
     public static int prevExperience;
 
     //Load and save
+    //The engine's level at the start, before the saved one is applied: the default, also after a reset
+    private static readonly int startQualityLevel = QualitySettings.GetQualityLevel();
+
     public static void LoadAll()
     {
         coins = PlayerPrefs.GetInt("Coins", GameConfig.DefaultCoins);
@@ -89,7 +92,7 @@ public static class GameManager
         dailyRewardDate = PlayerPrefs.GetString("DailyRewardDate", GameConfig.DefaultDailyRewardDate);
         dailyRewardDays = PlayerPrefs.GetInt("DailyRewardDays", GameConfig.DefaultDailyRewardDays);
         gameDifficulty = (GameDifficulty)PlayerPrefs.GetInt("GameDifficulty", GameConfig.DefaultGameDifficulty);
-        qualityLevel = PlayerPrefs.GetInt("QualityLevel", QualitySettings.GetQualityLevel());
+        qualityLevel = PlayerPrefs.GetInt("QualityLevel", startQualityLevel);
         particleQuality = (ParticleQuality)PlayerPrefs.GetInt("ParticleQuality", qualityLevel);
     }
 

@@ -125,7 +125,9 @@ public class tk2dUIToggleControl : MonoBehaviour
 public class tk2dUIDropDownMenu : MonoBehaviour
 {
     public List<string> ItemList = new List<string>();
-    public int Index;
+    private int index;
+    // Setting the index shows its item, as the menu does.
+    public int Index { get { return index; } set { index = value; SetSelectedItem(); } }
     public string SelectedItem = string.Empty;
     public GameObject SendMessageTarget;
     public string SendMessageOnSelectedItemChangeMethodName = string.Empty;
@@ -140,7 +142,6 @@ public class tk2dUIDropDownMenu : MonoBehaviour
     public void Pick(int index)
     {
         Index = index;
-        SetSelectedItem();
         if (SendMessageTarget != null) SendMessageTarget.SendMessage(SendMessageOnSelectedItemChangeMethodName, SendMessageOptions.DontRequireReceiver);
     }
 }

@@ -283,6 +283,9 @@ public class MenuJobTests
             Assert.Equal("100", play.Text("textSound"));
             Assert.Contains("touchControlsCheckBox=on", play.Screen);
             Assert.Equal(0, GameManager.socialFacebook);
+            Assert.Contains("qualityDropDownMenu=High", play.Screen);
+            play.Restart();
+            Assert.Equal((2, ParticleQuality.High), (QualitySettings.GetQualityLevel(), GameManager.particleQuality));
         }
     }
 
