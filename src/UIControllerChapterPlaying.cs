@@ -35,20 +35,7 @@ public class UIControllerChapterPlaying : MonoBehaviour
         objectiveText.text = objective != null ? objective.GetDescription() : string.Empty;
 
         // Kill Streak, as in the quest level's playing window: recorded when it ends.
-        if (Time.time > GameManager.lastKillTime + GameManager.allowedTimeBetweenKills && killStreak.activeSelf)
-        {
-            GameManager.killStreaks.Add(GameManager.currentKillStreak);
-            GameManager.currentKillStreak = 0;
-            GameManager.lastKillTime = -1;
-            killStreak.SetActive(false);
-        }
-        else if (GameManager.enemyKilled)
-        {
-            killStreakText.text = GameManager.currentKillStreak.ToString();
-            killStreak.SetActive(true);
-            iTween.PunchScale(killStreakText.gameObject, new Vector3(0.1f, 0.1f, 0.1f), 0.5f);
-            GameManager.enemyKilled = false;
-        }
+        UIControllerPlaying.UpdateKillStreak(killStreak, killStreakText, Time.time);
     }
 
     public void InitializeUI()

@@ -140,23 +140,7 @@ public class UIControllerPlaying : MonoBehaviour
         }
 
         // Kill Streak.
-        if (currentTime > GameManager.lastKillTime + GameManager.allowedTimeBetweenKills && killStreak.activeSelf)
-        {
-            // The streak ends once allowedTimeBetweenKills has passed since the last kill. It is
-            // recorded and cleared, and lastKillTime is set to -1. A kill in the same frame is
-            // handled next frame, because the branches are exclusive.
-            GameManager.killStreaks.Add(GameManager.currentKillStreak);
-            GameManager.currentKillStreak = 0;
-            GameManager.lastKillTime = -1;
-            killStreak.SetActive(false);
-        }
-        else if (GameManager.enemyKilled)
-        {
-            killStreakText.text = GameManager.currentKillStreak.ToString();
-            killStreak.SetActive(true);
-            iTween.PunchScale(killStreakText.gameObject, new Vector3(0.1f, 0.1f, 0.1f), 0.5f);
-            GameManager.enemyKilled = false;
-        }
+        UpdateKillStreak(killStreak, killStreakText, currentTime);
 
         // Skill.
         Skill activeSkill = knightController.GetActiveSkill();
@@ -198,6 +182,31 @@ public class UIControllerPlaying : MonoBehaviour
         else if (healthPercentage >= 0.4f && consumable.activeSelf)
         {
             consumable.SetActive(false);
+        }
+    }
+
+    /// <summary>
+    /// Shows the running kill streak, and adds it to GameManager.killStreaks when it ends. The
+    /// chapter's playing window shows its streaks the same way.
+    /// </summary>
+    public static void UpdateKillStreak(GameObject killStreak, tk2dTextMesh killStreakText, float currentTime)
+    {
+        if (currentTime > GameManager.lastKillTime + GameManager.allowedTimeBetweenKills && killStreak.activeSelf)
+        {
+            // The streak ends once allowedTimeBetweenKills has passed since the last kill. It is
+            // recorded and cleared, and lastKillTime is set to -1. A kill in the same frame is
+            // handled next frame, because the branches are exclusive.
+            GameManager.killStreaks.Add(GameManager.currentKillStreak);
+            GameManager.currentKillStreak = 0;
+            GameManager.lastKillTime = -1;
+            killStreak.SetActive(false);
+        }
+        else if (GameManager.enemyKilled)
+        {
+            killStreakText.text = GameManager.currentKillStreak.ToString();
+            killStreak.SetActive(true);
+            iTween.PunchScale(killStreakText.gameObject, new Vector3(0.1f, 0.1f, 0.1f), 0.5f);
+            GameManager.enemyKilled = false;
         }
     }
 
