@@ -14,7 +14,7 @@ public class UIControllerQuestCompleted : MonoBehaviour
 
     public void UpdateUI(int questsCompleted)
     {
-        // Each star is full or empty by the count, as the window is shown again after a restart.
+        // Each star is full or empty by the count, as the window is shown again after Next quest or Restart.
         star1Sprite.SetSprite(questsCompleted >= 1 ? "StarFull" : "StarEmpty");
         star2Sprite.SetSprite(questsCompleted >= 2 ? "StarFull" : "StarEmpty");
         star3Sprite.SetSprite(questsCompleted >= 3 ? "StarFull" : "StarEmpty");
