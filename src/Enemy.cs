@@ -121,9 +121,9 @@ public class Enemy : MonoBehaviour
         }
 
         // The Spawn animation state decides whether the enemy is spawning. The agent stays off
-        // until it finishes.
+        // until it finishes, and while a knockback tween moves the enemy.
         spawning = (currentMotionState.nameHash == spawnState);
-        agent.enabled = !spawning;
+        agent.enabled = !spawning && !knockback;
 
         // if not knocked back and not spawning, tell the agent to move
         if (!knockback && !spawning)

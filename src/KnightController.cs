@@ -100,6 +100,7 @@ public class KnightController : MonoBehaviour
     private float lastJumpTime = -1.0f;
     private Vector3 inAirVelocity = Vector3.zero;
     private float lastGroundedTime;
+    private Coroutine whirlwindTicks;
 
     /// <summary>
     /// Minimum gap between two jumps, checked against lastJumpTime in ApplyJumping.
@@ -478,7 +479,7 @@ public class KnightController : MonoBehaviour
                     // Whirlwind ticks once per second for the truncated skill duration, at half
                     // weapon damage times bonus1. bonus2 is the radius. Example: a duration of 3.7
                     // gives 3 ticks.
-                    StartCoroutine(AttackNearbyEnemiesOverTime(whirlwindSkill.bonus2, weapon.attackDamage * attackModifier / 2.0f * whirlwindSkill.bonus1, (int)whirlwindSkill.skillDuration, 1.0f));
+                    whirlwindTicks = StartCoroutine(AttackNearbyEnemiesOverTime(whirlwindSkill.bonus2, weapon.attackDamage * attackModifier / 2.0f * whirlwindSkill.bonus1, (int)whirlwindSkill.skillDuration, 1.0f));
 
                     SoundManager.PlayCappedSFX(audioClipWhirlwind, cappedIdWhirlwind, SoundManager.Instance.volumeSFX, 1.0f, selfTransform.position);
                     anim.SetBool("Whirlwind", true);
@@ -794,7 +795,10 @@ public class KnightController : MonoBehaviour
         StopMovement();
 
         // Stops any whirlwind ticks still pending.
-        StopCoroutine("AttackNearbyEnemiesOverTime");
+        if (whirlwindTicks != null)
+        {
+            StopCoroutine(whirlwindTicks);
+        }
     }
 
     public void StopMovement()

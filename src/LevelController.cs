@@ -325,6 +325,12 @@ public class LevelController : UIControllerBase
         cam.Reset();
         joystick.Reset();
 
+        // Reset traps
+        foreach (TrapActivator trapActivator in trapActivators)
+        {
+            trapActivator.Reset();
+        }
+
         GoToPlaying();
     }
 

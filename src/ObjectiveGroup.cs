@@ -2,8 +2,8 @@ using UnityEngine;
 using System.Text;
 
 /// <summary>
-/// Completes only when every child objective is complete. The children are checked directly and are
-/// not activated here.
+/// Completes only when every child objective is complete. The children are activated with the
+/// group.
 /// </summary>
 public class ObjectiveGroup : Objective
 {
@@ -26,6 +26,10 @@ public class ObjectiveGroup : Objective
     protected override void Initialize()
     {
         type = ObjectiveType.Group;
+        foreach (var objective in objectives)
+        {
+            objective.Activate();
+        }
     }
 
     public override string GetDescription()

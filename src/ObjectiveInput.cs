@@ -35,6 +35,7 @@ public class ObjectiveInput : Objective
         if (state == ObjectiveState.Active && Input.GetButtonDown(inputName))
         {
             inputUsed = true;
+            uiItem.OnClick -= uiItem_OnClick;
         }
     }
 

@@ -391,7 +391,7 @@ public class SpawnManager : Singleton<SpawnManager>
         while (k > 1)
         {
             k--;
-            int i = Random.Range(0, k);
+            int i = Random.Range(0, k + 1);
             T item = list[i];
             list[i] = list[k];
             list[k] = item;

@@ -39,8 +39,8 @@ public abstract class SpawnZone : MonoBehaviour
                 
         if (currentTime >= nextSpawnTime) {
             // Spawns up to spawnCount zombies per tick. The batch ends early as soon as the
-            // SpawnManager refuses one.
-            for (int i = 0; i < spawnCount; i++)
+            // SpawnManager refuses one or the zone completes.
+            for (int i = 0; i < spawnCount && !IsCompleted(); i++)
             {
                 if (SpawnManager.ShouldSpawnZombie() && SpawnManager.Instance.spawnEnabled)
                 {

@@ -18,7 +18,7 @@ public class UIControllerInformation : UIControllerBase
 	{
 		string title = string.Empty; 
 		string description = string.Empty;
-		Currency currency = new Currency();
+		Currency currency = null;
 		
 		if (args != null)
 		{

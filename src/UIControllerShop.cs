@@ -29,7 +29,7 @@ public class UIControllerShop : UIControllerBase
         {
             // Screen x is captured once, so later moves of the price transforms do not move the
             // labels.
-            Vector3 pixelPosition = uiCamera.WorldToScreenPoint(transform.localPosition);
+            Vector3 pixelPosition = uiCamera.WorldToScreenPoint(transform.position);
             horizontalPositions.Add(pixelPosition.x);
         }
         

@@ -53,7 +53,7 @@ public class UIQuest : MonoBehaviour
         // first run is not doubled.
         Reset();
         initialized = true;
-        StartCoroutine(Animate());
+        StartCoroutine("Animate");
     }
     
     private void OnEnable()
@@ -62,7 +62,7 @@ public class UIQuest : MonoBehaviour
         if (showRequested)
         {
             Reset();
-            StartCoroutine(Animate());
+            StartCoroutine("Animate");
         }
     }
 

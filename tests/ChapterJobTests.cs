@@ -38,6 +38,7 @@ public class ChapterJobTests
             play.WalkTo(new Vector3(0, 0, 24), 0.5f);
             Assert.True(play.FightUntil(() => Objective(play).StartsWith("Clear both towers"), 40));
             Assert.True(play.Find<SpawnZoneTrigger>("hordeZone").IsCompleted());
+            Assert.True(play.Find<ObjectiveTrigger>("objectiveEastTower").IsActive());
 
             play.WalkTo(new Vector3(8, 0, 32), 0.5f);
             Assert.True(play.FightUntil(() => Objective(play).Contains("COMPLETED^cffff East tower"), 40));

@@ -61,6 +61,24 @@ public class CombatRuleTests
     }
 
     [Fact]
+    public void AnImpactKnocksASurvivingZombieBackAndItsAgentWaitsForTheTween()
+    {
+        using (Play play = EnterCemetery())
+        {
+            Vector3 at = Fighting.Knight.transform.position;
+            Enemy zombie = ZombieAt(at + new Vector3(0, 0, 2));
+            play.Do("wait 1");
+            Vector3 from = zombie.transform.position;
+            zombie.ApplyImpact(at, 4, 0.01f);
+            play.Do("wait 0.3");
+            Assert.True((zombie.transform.position - at).magnitude > (from - at).magnitude + 0.2f);
+            Assert.False(zombie.GetComponent<NavMeshAgent>().enabled);
+            play.Do("wait 0.3");
+            Assert.True(zombie.GetComponent<NavMeshAgent>().enabled);
+        }
+    }
+
+    [Fact]
     public void ACompletedLevelPaysTheDoneQuestsAndEveryKillOfItsStreaks()
     {
         using (Play play = EnterCemetery())

@@ -98,6 +98,10 @@ public class LevelJobTests
 
             GameManager.secondaryQuest1.AddObjective(GameManager.secondaryQuest1.requiredObjectives);
             int coins = GameManager.coins;
+            // A trap tripped on the way is still cooling down when the next quest starts.
+            TrapActivator trap = play.Find<TrapActivator>("trapActivator");
+            trap.cooldownDuration = 60;
+            play.WalkTo(new Vector3(10, 0, -4), 0.3f);
             foreach (Crystal crystal in GameObject.FindGameObjectsWithTag("Crystal").Select(g => g.GetComponent<Crystal>()).ToList())
             {
                 play.WalkTo(crystal.transform.position, 1.2f);
@@ -116,7 +120,9 @@ public class LevelJobTests
             Assert.False(play.Shows("messageDialogRating"));
             Assert.Equal(1, GameManager.showRatingDialog);
 
+            Assert.False(trap.IsReady());
             play.Do("click buttonNextQuest");
+            Assert.True(trap.IsReady());
             Assert.True(play.Shows("windowPlaying"));
             Assert.Equal(GameState.Playing, GameManager.gameState);
             GameManager.primaryQuest.AddObjective(GameManager.primaryQuest.requiredObjectives);
