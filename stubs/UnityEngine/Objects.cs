@@ -4,7 +4,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -213,7 +212,7 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
-        public Coroutine StartCoroutine(string methodName) { return StartCoroutine((IEnumerator)GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(this, null)); }
+        public void StartCoroutine(string methodName) { Engine.Invoke(this, methodName, null); }
         public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, methodName); }
         public void StopCoroutine(Coroutine routine) { routine.done = true; }
         public void StopAllCoroutines() { Engine.StopCoroutines(this, null); }
